@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class s_HelpSlot : MonoBehaviour {
+
+    public GameObject[] elements;
+}
