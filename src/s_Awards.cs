@@ -40,7 +40,7 @@ public class s_Awards : MonoBehaviour
 	
 	// проверяем на новую награду
 	// если награда есть, то показываем будку поздравления
-	public static void CheckForNewAwards(GameObject prefab)
+	public static void CheckForNewAwards(GameObject prefab = null)
 	{
 		// Only one popup runs at a time. FinishEvent calls this method again, so medals earned
 		// together are shown one after another.

@@ -94,7 +94,7 @@ public class s_Bonus_explosion : MonoBehaviour
 
 			// Targets are shuffled, then at most bonus_4_paintdrops_count are taken. Example: 12
 			// birds with a limit of 5 gives 5 random drops.
-			F.Shuffle<TPoint>(ref targets);
+			F.Shuffle(ref targets);
 			int count = targets.Count;
 			
 			//max = BirdCount

@@ -354,8 +354,8 @@ public class s_Object : MonoBehaviour {
                     }
                     else if (val == "shocked") {
                         GameObject temp2 = (GameObject)Instantiate(sPrefabs.pBirds_Shocked[kind - 1], transform.position, Quaternion.identity);
-                        GameObject temp3 = GameObject.Find("LevelContainer");
-                        temp2.transform.parent = temp3.transform;
+                        GameObject temp4 = GameObject.Find("LevelContainer");
+                        temp2.transform.parent = temp4.transform;
                         temp2.SetActive(true);
 
                         gameObject.SetActive(false);

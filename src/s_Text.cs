@@ -88,6 +88,13 @@ public class txt_Tutorial{
 	public Vector2 offSet;
 }
 
+[System.Serializable]
+public class txt_Credit{
+	
+	public string title = string.Empty;
+	public List<string> names = new List<string>();
+}
+
 
 #endregion
 
