@@ -45,7 +45,7 @@ public class s_Algorithms : MonoBehaviour {
 					s_Block curBlock=(s_Block) (sLevel.Map[i,j].GetComponent<s_Block>());
 					if (!(curBlock.CheckGate(false))) tmpMap[i,j]=777;
 					// Проверка стрелок
-					if (curBlock.arrow)	 tmpMap[i,j]=-1000-curBlock.kind+1; 
+					if (curBlock.arrow && tmpMap[i,j]!=777)	 tmpMap[i,j]=-1000-curBlock.kind+1; 
 				}
 			}
 		}

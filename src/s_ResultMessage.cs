@@ -80,10 +80,10 @@ public class s_ResultMessage : MonoBehaviour
         else {
             s_Text.AssignText(task1Title, s_Text.result_nestlings_saved);
             int nestlings = s_Player.nestlings_max;
-            // The second number is max minus left, so with 10 nestlings and 7 left the text reads
-            // "10/3".
+            // Saved (max minus left) over max, as the HUD shows it: with 10 nestlings and 7 left the
+            // text reads "3/10".
             int destroyed = nestlings - s_Player.nestlings_left;
-            task1Value.GetComponent<TextMeshPro>().text = "" + nestlings + "/" + destroyed;
+            task1Value.GetComponent<TextMeshPro>().text = "" + destroyed + "/" + nestlings;
         }
 
         // task2 & award        

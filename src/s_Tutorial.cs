@@ -31,7 +31,7 @@ public class s_Tutorial : MonoBehaviour
         // Only starts a tutorial when none is running, so repeated checks cannot stack panels.
         if (s_Player.tutorial && isTutorialNow == 0)
         {
-            if (s_Player.scene == TScene.level)
+            if (s_Player.scene == TScene.game)
             {
                 switch (s_Player.level) {
                 case 1:
