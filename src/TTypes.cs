@@ -205,6 +205,8 @@ public enum TScene
 public enum TButtonKind
 {
 	None,
+	// the map's Play: the map tutorial waits for a ButtonTap of value 1 owned by "Map"
+	Play,
 	// HUD, in-game menu, result message
 	Menu,
 	Task,
@@ -213,16 +215,9 @@ public enum TButtonKind
 	Options,
 	Help,
 	Exit,
-	// main menu, map, options, awards and help pages
+	// main menu
 	Start,
-	Play,
 	MoreGames,
-	Credits,
-	Reset,
-	Back,
-	NextPage,
-	PrevPage,
-	Close,
 	// messages
 	Yes,
 	No,
