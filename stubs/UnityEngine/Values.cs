@@ -115,7 +115,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random rnd = new System.Random();
+		static System.Random rnd = new System.Random();
+		// the host's tests seed it so that a run repeats
+		public static void InitState(int seed) { rnd = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
 	}
