@@ -6,7 +6,7 @@ using static B;
 
 public static class HostAudio
 {
-	// in every scene; s_Audio keeps the first one and later copies remove themselves
+	// in every scene: each scene has its own sound object
 	public static void Build()
 	{
 		GameObject a = Obj("Audio", null, typeof(s_Audio));
@@ -20,7 +20,8 @@ public static class HostAudio
 		}
 		s.music.music = new[] { Source(a, "music_1"), Source(a, "music_2") };
 		s.music_tracks.music_map = Sound("music_map", 60f);
-		s.music_tracks.music_game = new[] { Sound("music_game_1", 60f), Sound("music_game_2", 60f), Sound("music_game_3", 60f) };
+		// longer than any <Music> duration (90 s), so a level's playlist advances
+		s.music_tracks.music_game = new[] { Sound("music_game_1", 120f), Sound("music_game_2", 120f), Sound("music_game_3", 120f) };
 		s.ambiences_clips.ambience_day = Sound("ambience_day", 30f);
 		s.ambiences_clips.ambience_map = Sound("ambience_map", 30f);
 		s.ambiences_clips.ambience_rain = Sound("ambience_rain", 30f);
@@ -34,14 +35,14 @@ public static class HostAudio
 		return s == null || s.clip == null || !s.isPlaying ? "-" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} ({1:0.#} s, vol {2:0.##})", s.clip.name, s.time, s.volume);
 	}
 
-	// what plays now: the current music and ambience of s_Audio, and the main menu's own track
+	// what plays now: the current music and ambience of s_Audio, the main menu's own track and its night
 	public static string Describe()
 	{
 		s_Audio s = s_Audio.instance;
 		if (s == null) return null;
 		string r = "music " + Playing(s.music.music[s.music.index]) + ", ambience " + Playing(s.ambience);
 		GameObject mm = GameObject.Find("MM_Music");
-		if (mm != null) r += ", menu track " + Playing(mm.GetComponent<s_MM_Music>().mus);
+		if (mm != null) r += ", menu track " + Playing(mm.GetComponent<s_MM_Music>().mus) + (mm.GetComponent<s_MM_Music>().night.activeSelf ? ", night" : "");
 		return r;
 	}
 }

@@ -113,6 +113,8 @@ public static class Scenes
 		m.panel = Obj("panel", map);
 		m.scoreValue = Txt("score", m.panel, 0, 4.2f);
 		m.buttonMoreGames = Btn("MoreGames", m.panel, 0, -4.4f);
+		// the awards screen's opener: an icon, no label
+		Btn("awards", m.panel, 0, -3.5f, TButtonKind.Awards, map);
 		m.player = Sprite("player", map);
 		GameObject lp = Obj("LevelPanel", map, typeof(s_Map_LevelPanel));
 		lp.AddComponent<HostPanel>().state = "isLevelPanelNow";
@@ -340,7 +342,7 @@ public static class Scenes
 		s.anim.updateMode = AnimatorUpdateMode.UnscaledTime;
 		s.speed = 0.8f;
 		s.leadingName = 0.45f; s.leadingTitle = 0.3f; s.leadingBlock = 0.5f;
-		s.startY = 3.2f; s.minY = -3.5f; s.maxY = 3.5f;
+		s.startY = -1.5f; s.minY = -3.5f; s.maxY = 3.5f;
 		s.titleCaption = Txt("title", c, 0, 4.3f);
 		s.panel = Sprite("panel", c);
 		s.scrollObject = Obj("scroll", c);

@@ -228,7 +228,9 @@ public enum TButtonKind
 	Offers,
 	Rate,
 	NoThanks,
-	RemindLater
+	RemindLater,
+	// the map's awards screen
+	Awards
 }
 
 // Decides a message's buttons

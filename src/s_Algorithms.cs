@@ -75,13 +75,14 @@ public class s_Algorithms : MonoBehaviour {
 
 	/// <summary>
 	/// Takes one step back along the wave numbers, from a cell holding StepIndex to a neighbour
-	/// holding StepIndex-1, and appends that neighbour to the path.
+	/// holding StepIndex-1 that may step into this cell (an arrow cell only from its side), and
+	/// appends that neighbour to the path.
 	/// </summary>
 	private bool CheckBackStep(ref int tX, ref int tY, int iDir, ref int StepIndex, ref TAlgResult result) {
 		int lw=sLevel.levelwidth;
 		int lh=sLevel.levelheight;
 		if ((tX+F.dir[iDir].X>=1)&&(tX+F.dir[iDir].X<lw)&&(tY+F.dir[iDir].Y>=1)&&(tY+F.dir[iDir].Y<lh))
-		if ((tmpMap[tX+F.dir[iDir].X,tY+F.dir[iDir].Y]==StepIndex-1)&&(StepIndex!=0))
+		if ((tmpMap[tX+F.dir[iDir].X,tY+F.dir[iDir].Y]==StepIndex-1)&&(StepIndex!=0)&&(!sLevel.Map[tX,tY].GetComponent<s_Block>().arrow||sLevel.Map[tX,tY].GetComponent<s_Block>().kind==(iDir+2)%4+1))
 		{
 			StepIndex=StepIndex-1;
 			tX=tX+F.dir[iDir].X;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Reflection;
 
 /// <summary>
-/// The sound singleton: one source per effect, the clip sets, two music sources used in turn and
-/// one ambience source. The first instance lives through every scene; later copies remove
-/// themselves.
+/// The scene's sound object: one source per effect, the clip sets, two music sources used in turn
+/// and one ambience source. Each scene has its own, so a scene plays only what it asks for (the
+/// main menu plays its own track).
 /// </summary>
 public class s_Audio : MonoBehaviour
 {
@@ -62,20 +62,13 @@ public class s_Audio : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
 		instance = this;
-		DontDestroyOnLoad(gameObject);
 	}
 
 	void Start()
 	{
-		// the player's volumes are loaded by now (a copy that removes itself skips this)
-		if (instance == this)
-			UpdateVolume();
+		// the player's volumes are loaded by now
+		UpdateVolume();
 	}
 
 	public void PlaySfx(AudioSource s)

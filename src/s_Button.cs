@@ -202,6 +202,8 @@ public class s_Button : MonoBehaviour {
 				m.nests_s[s_Player.level - 1].Load();
 			} else if (gameObject == m.buttonMoreGames) {
 				s_Advertise.MoreGames();
+			} else if (kind == TButtonKind.Awards) {
+				m.transform.Find("Awards").GetComponent<s_Awards>().DoOpen();
 			}
 		}
 	}
@@ -211,6 +213,8 @@ public class s_Button : MonoBehaviour {
 			case TButtonKind.Start:
 				// The intro once; after the outro straight to the map
 				s_LoadingScreen.newScene = s_StoryCommon.isAfterOutro ? "Map" : "Intro";
+				// The map scene holds no level: its nests load their location's scene
+				s_Player.location = 0;
 				Application.LoadLevel("LoadingScreen");
 				break;
 			case TButtonKind.Buy:
@@ -223,11 +227,12 @@ public class s_Button : MonoBehaviour {
 	}
 
 	void MessageAction(s_Message msg) {
-		if (kind == TButtonKind.Earn) {
-			// Straight on to the offerwall message; this one goes at once, so that its hide
-			// event cannot close the state of the new one
+		if (kind == TButtonKind.Earn || (kind == TButtonKind.Buy && msg.kind == TMessageKind.NagScreen)) {
+			// Straight on to the offerwall or unlock message; this one goes at once, so that its
+			// hide event cannot close the state of the new one
 			Destroy(msg.container);
-			Common().ShowMessage(s_Text.msg_offerwall, msgPos, TMessageKind.Offerwall, TMessageName.Offerwall);
+			if (kind == TButtonKind.Earn) Common().ShowMessage(s_Text.msg_offerwall, msgPos, TMessageKind.Offerwall, TMessageName.Offerwall);
+			else Common().ShowMessage(s_Text.msg_unlock, msgPos, TMessageKind.UnlockScreen, TMessageName.Unlock);
 			return;
 		}
 		msg.Close();

@@ -21,7 +21,7 @@ public class s_Common : MonoBehaviour {
 	public static int isOptionsNow = 0;
 	public static int isCreditsNow = 0;
 
-	public static bool appodeal = false;
+	public static bool appodeal = true;
 	public static bool appodeal_test = false;
 	public static bool debug_hide_popup = false;
 	public static bool debug_locations = false;

@@ -48,7 +48,7 @@ public class s_Credits : MonoBehaviour {
 	}
 	void Update () {
 		if (enabled) {
-			scrollObjectTransform.localPosition += new Vector3(0, speed * Time.deltaTime, 0);
+			scrollObjectTransform.localPosition += new Vector3(0, speed * Time.unscaledDeltaTime, 0);
 			
 			// Once the block has scrolled six units past the total generated height, it jumps back
 			// to startY and the roll repeats.
