@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class GamePrefabs
 {
-	static readonly MethodInfo add = typeof(GameObject).GetMethod("AddComponent");
+	static readonly MethodInfo add = Array.Find(typeof(GameObject).GetMethods(), m => m.Name == "AddComponent" && m.IsGenericMethodDefinition);
 
 	static AnimationClip Clip(string name, float len, string next, params (float t, string m)[] ev)
 	{

@@ -232,11 +232,12 @@ public class HostSession
 				case 3: return 'C';
 				case 4: return o.kind >= 1 && o.kind <= 5 ? bonus[o.kind] : 'B';
 				case 5: return 'c';
-				case 6: return o.small ? 'e' : 'r';
+				case 6: return o.small ? 'e' : o.bounded ? 'b' : 'r';
 				case 7: return o.small ? 'e' : o.bounded ? 'w' : 'W';
 				case 9: return 'X';
 			}
 		s_Block b = m.GetComponent<s_Block>();
+		if (b.newcat != null) return 's';
 		if (b.gate != null) return b.gate.GetComponent<s_Gate>().opened ? 'g' : 'G';
 		if (b.arrow && b.kind >= 1 && b.kind <= 4) return "^>v<"[b.kind - 1];
 		return '.';
@@ -255,7 +256,7 @@ public class HostSession
 		StringBuilder h = new StringBuilder("     ");
 		for (int x = 1; x < l.levelwidth - 1; x++) h.Append(' ').Append(x % 10);
 		o.AppendLine(h.ToString());
-		List<string> chests = new List<string>();
+		List<string> chests = new List<string>(), gates = new List<string>();
 		for (int y = 1; y < l.levelheight - 1; y++)
 		{
 			StringBuilder r = new StringBuilder(string.Format("  {0,2} ", y));
@@ -264,9 +265,12 @@ public class HostSession
 				char c = Cell(l, x, y);
 				r.Append(x == l.Checked_x && y == l.Checked_y ? '*' : ' ').Append(c);
 				if (c == 'C') chests.Add(x + "," + y + ":" + (l.Objects[x, y].GetComponent<s_Object>().kind + 1));
+				GameObject g = l.Map[x, y].activeSelf ? l.Map[x, y].GetComponent<s_Block>().gate : null;
+				if (g != null) gates.Add(x + "," + y + ":" + Array.FindIndex(g.GetComponent<s_Gate>().numbers, n => n.activeSelf));
 			}
 			o.AppendLine(r.ToString().TrimEnd());
 		}
 		if (chests.Count > 0) o.AppendLine("chests (cell:locks): " + string.Join(" ", chests));
+		if (gates.Count > 0) o.AppendLine("gates (cell:countdown shown): " + string.Join(" ", gates));
 	}
 }

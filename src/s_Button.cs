@@ -142,7 +142,14 @@ public class s_Button : MonoBehaviour {
 			// Its hide events are empty, so it goes at once
 			rm.gameObject.SetActive(false);
 			s_Common.isResultMessageNow = 0;
-			if (kind == TButtonKind.Continue) ToMap(rm); else Replay(rm.gameObj.GetComponent<s_Game>());
+			if (kind != TButtonKind.Continue) Replay(rm.gameObj.GetComponent<s_Game>());
+			else if (s_Player.level == s_Player.levels.Length && s_Player.levels[s_Player.level - 1] > 0 && !s_Player.gameWasFinished) {
+				// The last level is won for the first time: the outro, then the main menu
+				s_Player.gameWasFinished = true;
+				s_Player.Save();
+				s_LoadingScreen.newScene = "Outro";
+				Application.LoadLevel("LoadingScreen");
+			} else ToMap(rm);
 			return;
 		}
 

@@ -25,11 +25,13 @@ public class PlayTests
 		h.Command("wait 3");
 		while (s_Common.isDialogNow != 0 || s_Common.isPopupNow != 0) h.Command("tap 0 0");
 		Assert.Equal(level, s_Player.level);
+		Assert.Equal(-1, h.Level.Checked_x);
 		return h;
 	}
 
 	static s_Object O(s_Level l, int x, int y) { return l.Objects[x, y].GetComponent<s_Object>(); }
-	static bool Free(s_Level l, int x, int y) { return !l.Objects[x, y].activeSelf; }
+	// no full-size piece there (an egg may have been laid since)
+	static bool Free(s_Level l, int x, int y) { return !l.Objects[x, y].activeSelf || O(l, x, y).small; }
 
 	// a piece put on a cell as the level loader does (pObjects_IdleAnimations index)
 	static void Put(s_Level l, int x, int y, int index)
@@ -85,7 +87,7 @@ public class PlayTests
 		Assert.Equal(1, O(l, 2, 6).AnimStage);
 		h.Command("cell 2 6");
 		Assert.Equal(-1, l.Checked_x);
-		Assert.DoesNotContain("*", h.Show().Split("\n").Last());
+		Assert.DoesNotContain("*", h.Show());
 		h.Command("cell 2 6");
 		List<string> cells = Walk(h, 3, 8);
 		// one cell a step, the shortest way: 3 steps
@@ -148,8 +150,8 @@ public class PlayTests
 		Assert.True(O(l, 10, 7).small);
 		h.Command("cell 2 6");
 		h.Command("cell 3 8");
-		Assert.Equal(1, s_Player.aiMoves);
 		h.Command("wait 3");
+		Assert.Equal(1, s_Player.aiMoves);
 		s_Object b = O(l, 10, 7);
 		Assert.True(l.Objects[10, 7].activeSelf && b.objType == 1 && b.kind == 2 && !b.small && !b.growing);
 		Assert.Equal(0, l.GrowEggsCount);
@@ -157,7 +159,7 @@ public class PlayTests
 		Assert.Equal(l.birdsGenerationCount, eggs.Count);
 		// <Birds Kinds="1-1-1-1-0-0">: colours 1 to 4 only
 		Assert.All(eggs, e => Assert.InRange(e.kind, 1, 4));
-		Assert.Contains("   7  . . . . . . . . . 2", h.Show());
+		Assert.Equal('2', HostSession.Cell(l, 10, 7));
 		Assert.Null(h.LastError);
 	}
 
@@ -185,14 +187,13 @@ public class PlayTests
 	{
 		HostSession h = Enter(15);
 		s_Level l = h.Level;
-		string show = h.Show();
-		Assert.Contains("   5  . v . . . . 5 . 4 . . . 3 1 ^ 1", show);
-		Assert.Contains("   8  . 1 . . 4 . . . ", show);
+		NoEggs(l);
+		Assert.Equal("^^^^1141", string.Concat(new[] { 4, 5, 6, 7 }.Select(y => HostSession.Cell(l, 15, y))) + HostSession.Cell(l, 16, 5) + HostSession.Cell(l, 16, 8) + HostSession.Cell(l, 14, 8) + HostSession.Cell(l, 14, 5));
 		// the '^' column is entered only from (15,8) below, which the birds at (14,8) and (16,8) wall off from (16,5)
 		h.Command("cell 16 5");
 		h.Command("cell 15 4");
 		Assert.Equal(0, s_Player.moves);
-		Assert.False(l.sAlg.FindPath(F.Point(16, 5), F.Point(15, 4)).PathWasFound);
+		Assert.Equal("", Path(l, 16, 5, 15, 4));
 		// from (16,8) the way into (15,6) is up through (15,8),(15,7), not sideways from (16,6)
 		h.Command("cell 16 8");
 		Assert.Equal(new[] { "16,8", "15,8", "15,7", "15,6" }, Walk(h, 15, 6));
@@ -205,21 +206,23 @@ public class PlayTests
 		HostSession h = Enter(38);
 		s_Level l = h.Level;
 		NoEggs(l);
-		// column 8 parts the board: open gate (8,2), ground (8,4), closed gate (8,6)
-		Assert.Contains("   2  . 3 . . ", h.Show());
+		// column 8 parts the board: open gate (8,2), ground (8,4), closed gate (8,6); (7,2) is walled in on the left
+		Assert.Equal("g.G", "" + HostSession.Cell(l, 8, 2) + HostSession.Cell(l, 8, 4) + HostSession.Cell(l, 8, 6));
 		Put(l, 8, 4, 0);
-		TAlgResult r = l.sAlg.FindPath(F.Point(7, 4), F.Point(9, 4));
-		Assert.Equal("7,4 8,4 9,4", string.Join(" ", r.Path.Select(p => p.X + "," + p.Y)));
+		Assert.Equal("7,4 8,4 9,4", Path(l, 7, 4, 9, 4));
 		Put(l, 8, 4, 1);
-		r = l.sAlg.FindPath(F.Point(7, 6), F.Point(9, 6));
-		Assert.True(r.PathWasFound);
-		Assert.Contains(r.Path, p => p.X == 8 && p.Y == 2);
-		Assert.DoesNotContain(r.Path, p => p.X == 8 && p.Y == 6);
+		Assert.Equal("7,2 8,2 9,2", Path(l, 7, 2, 9, 2));
+		Assert.Equal("", Path(l, 7, 6, 9, 6));
 		// a turn's gate count flips both (period 1)
 		l.UpdateAllGates();
-		r = l.sAlg.FindPath(F.Point(7, 2), F.Point(9, 2));
-		Assert.DoesNotContain(r.Path, p => p.X == 8 && p.Y == 2);
-		Assert.Contains(r.Path, p => p.X == 8 && p.Y == 6);
+		Assert.Equal("7,6 8,6 9,6", Path(l, 7, 6, 9, 6));
+		Assert.Equal("", Path(l, 7, 2, 9, 2));
+	}
+
+	static string Path(s_Level l, int x1, int y1, int x2, int y2)
+	{
+		TAlgResult r = l.sAlg.FindPath(F.Point(x1, y1), F.Point(x2, y2));
+		return r.PathWasFound ? string.Join(" ", r.Path.Select(p => p.X + "," + p.Y)) : "";
 	}
 
 	// the groups MatchObjects finds, as "colour:cells" sorted

@@ -60,13 +60,18 @@ public class SavesTests
 	}
 
 	[Fact]
-	public void FreshPrefsStartWithDefaults()
+	public void FreshStartHasDefaultsAndTheMenuNight()
 	{
 		HostSession h = Play.Start();
 		Assert.True(s_Player.tutorial);
 		Assert.Equal(0.7f, s_Player.music);
 		Assert.Equal(0.9f, s_Player.sfx);
-		Assert.Contains("ambience ambience_day (0 s, vol 0.9)", h.Show());
+		Assert.Contains("sound: music -, ambience ambience_day (0 s, vol 0.9), menu track music_mainmenu", h.Show());
+		// the menu track's night part (16-33 s): rain, then day again before the night ends
+		Run(h, "wait 16.5");
+		Assert.Matches("ambience ambience_rain .*, night$", h.Show());
+		Run(h, "wait 17");
+		Assert.Matches("ambience ambience_day .*music_mainmenu \\(33.5 s, vol 1\\)$", h.Show());
 	}
 
 	[Fact]
@@ -118,6 +123,7 @@ public class SavesTests
 		HostSession h = Play.Start("Map");
 		Run(h, "wait 1");
 		Assert.Contains("music music_map", h.Show());
+		// as the last level's Continue would load it
 		Application.LoadLevel("Outro");
 		Run(h, "wait 5");
 		Assert.Equal("Mainmenu", h.Scene);
@@ -142,7 +148,9 @@ public class SavesTests
 		Assert.Contains("music music_game_2 (", h.Show());
 		Run(h, "tap 0 0", "button Menu", "wait 1");
 		Assert.Contains("sound: music -, ambience -", h.Show());
-		Run(h, "button Map", "wait 1", "button Yes", "wait 1");
+		Run(h, "button Continue", "wait 1");
+		Assert.Contains("music music_game_2 (2.", h.Show());
+		Run(h, "button Menu", "wait 1", "button Map", "wait 1", "button Yes", "wait 1");
 		Assert.Contains("music music_map", h.Show());
 	}
 }
