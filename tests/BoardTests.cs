@@ -2,45 +2,22 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Board pieces (issues 8 and 11): cats dropped, walking, jumping and matched; walls, crows, bound birds, gates, arrows.
 [Collection("engine")]
 public class BoardTests
 {
-	// a fresh session, the level entered from the map (no tutorials), its start panels tapped away; then no spawns at all
+	// the level entered from the map (no tutorials), its start panels tapped away; then no spawns at all
 	// (eggs land where an unseeded shuffle puts them), so only the player's moves and the pieces under test change the board
 	static HostSession Enter(int level)
 	{
-		HostSession h = Play.Start();
-		s_Player.tutorial = false;
-		s_Player.rateAppWasMade = true;
-		s_Player.fv = true;
-		s_Player.levels[level - 1] = 1;
-		s_Player.Save();
-		h.Command("button " + s_Text.MM_Start_button.text);
-		h.Command("wait 5");
-		h.Command("nest " + level);
-		Random.InitState(level);
-		h.Command("button " + s_Text.Map_Start_button.text);
-		h.Command("wait 3");
-		while (s_Common.isDialogNow != 0 || s_Common.isPopupNow != 0) h.Command("tap 0 0");
+		HostSession h = Play.Enter(level, level, full: true);
 		s_Level l = h.Level;
-		Assert.Equal(level, s_Player.level);
-		if (l.Checked_x != -1) h.Command("cell " + l.Checked_x + " " + l.Checked_y);
 		l.birdsGenerationCount = 0;
 		l.boundedBirds_MaxAtOneTime = l.crows_MaxAtOneTime = l.walls_1_MaxAtOneTime = l.walls_2_MaxAtOneTime = 0;
 		for (int x = 1; x < 17; x++) for (int y = 1; y < 9; y++) if (O(l, x, y).small) l.Objects[x, y].SetActive(false);
 		return h;
-	}
-
-	static s_Object O(s_Level l, int x, int y) { return l.Objects[x, y].GetComponent<s_Object>(); }
-	static char C(HostSession h, int x, int y) { return HostSession.Cell(h.Level, x, y); }
-
-	// a piece put on a cell as the level loader does (pObjects_IdleAnimations index)
-	static void Put(s_Level l, int x, int y, int index)
-	{
-		O(l, x, y).AssignObject(l.sPrefabs.pObjects_IdleAnimations[index]);
-		l.Objects[x, y].SetActive(true);
 	}
 
 	// a turn without a match: a colour-6 bird (no level here spawns that colour) steps from a to b
@@ -53,27 +30,6 @@ public class BoardTests
 		h.Command("wait 2");
 		Assert.Equal(moves + 1, s_Player.moves);
 		Assert.Equal('6', C(h, bx, by));
-	}
-
-	// taps cell x,y and records the cells the walking piece passes, frame by frame, until it arrives
-	static List<string> Walk(HostSession h, int x, int y)
-	{
-		s_Level l = h.Level;
-		Vector3 p = Camera.main.WorldToScreenPoint(l.Map[x, y].transform.position);
-		Input.SetMouse(p, true, false);
-		Engine.Step(HostSession.Dt);
-		Input.SetMouse(p, false, true);
-		List<string> cells = new List<string>();
-		for (int f = 0; f < 90; f++)
-		{
-			Engine.Step(HostSession.Dt);
-			foreach (GameObject m in l.MovedObjects.Where(m => m.activeSelf))
-			{
-				TPoint c = l.GetLevelClick(m.transform.position);
-				if (cells.Count == 0 || cells[cells.Count - 1] != c.X + "," + c.Y) cells.Add(c.X + "," + c.Y);
-			}
-		}
-		return cells;
 	}
 
 	[Fact]

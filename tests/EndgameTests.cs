@@ -1,43 +1,27 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The end of a level (issue 9): keys and chests, win, loss, result screen, Continue, Replay, the outro;
 // bonuses and the boss (issue 10). Bonus tests lay a known board on a level and move the bonus as a player does.
 [Collection("engine")]
 public class EndgameTests
 {
-	// a fresh session with the levels before `level` done (no tutorials, all packs), the level entered from the map, its start panels tapped away
+	// the levels before `level` done (no tutorials, all packs), the level entered from the map, its start panels tapped away
 	static HostSession Enter(int level)
 	{
-		HostSession h = Play.Start();
-		s_Player.tutorial = false;
-		s_Player.rateAppWasMade = true;
-		s_Player.fv = true;
-		for (int i = 0; i < level - 1; i++) s_Player.levels[i] = 1;
-		s_Player.Save();
-		h.Command("button " + s_Text.MM_Start_button.text);
-		h.Command("wait 5");
-		h.Command("nest " + level);
-		Random.InitState(1);
-		h.Command("button " + s_Text.Map_Start_button.text);
-		h.Command("wait 3");
-		for (int i = 0; i < 5 && (s_Common.isDialogNow != 0 || s_Common.isPopupNow != 0); i++) h.Command("tap 0 0");
-		Assert.Equal(level, s_Player.level);
+		HostSession h = Play.Enter(level, 1, full: true);
 		Assert.Equal(0, s_Common.CheckMouseBlock());
 		return h;
 	}
-
-	static s_Object O(s_Level l, int x, int y) { return l.Objects[x, y].GetComponent<s_Object>(); }
 
 	// a piece as the level loader puts it: k key, 1-6 birds, b bound bird (colour 2), r crow, W wall, B R L P H bonuses; '.' empty
 	static void Put(s_Level l, int x, int y, char c)
 	{
 		if (c == '.') { l.Objects[x, y].SetActive(false); return; }
-		int i = c == 'W' ? l.GetWallIndex(l.location, x, y, false) : c == 'r' ? 18 : c == 'b' ? 8 : "k123456".IndexOf(c) >= 0 ? "k123456".IndexOf(c) : 25 + "BRLPH".IndexOf(c);
-		O(l, x, y).AssignObject(l.sPrefabs.pObjects_IdleAnimations[i]);
+		Play.Put(l, x, y, c == 'W' ? l.GetWallIndex(l.location, x, y, false) : c == 'r' ? 18 : c == 'b' ? 8 : "k123456".IndexOf(c) >= 0 ? "k123456".IndexOf(c) : 25 + "BRLPH".IndexOf(c));
 		O(l, x, y).AnimStage = 0;
-		l.Objects[x, y].SetActive(true);
 	}
 
 	// the whole board, rows y = 1..8 of x = 1..16 as `show` prints them
@@ -53,7 +37,6 @@ public class EndgameTests
 		h.Command("wait " + wait);
 	}
 
-	static char C(HostSession h, int x, int y) { return HostSession.Cell(h.Level, x, y); }
 	static int Birds(s_Level l, int colour)
 	{
 		int n = 0;

@@ -1,42 +1,21 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The level's HUD, side tasks, task popup and story dialogs (issue 12); tutorials on the map and in levels (issue 15).
 [Collection("engine")]
 public class GuideTests
 {
-	static string Do(HostSession h, string line)
-	{
-		string r = h.Command(line);
-		Assert.Null(h.LastError);
-		Assert.DoesNotContain("no button", r);
-		return r;
-	}
-
 	static void Run(HostSession h, params string[] lines) { foreach (string l in lines) Do(h, l); }
 
 	// main menu, the intro, the map: a fresh player, so the map tutorial is up
-	static HostSession ToMap()
-	{
-		HostSession h = Play.Start();
-		UnityEngine.Random.InitState(7);
-		Run(h, "button Play", "wait 5");
-		Assert.Equal("Map", h.Scene);
-		return h;
-	}
+	static HostSession ToMap() { return Map(tutorial: true, rated: false, seed: 7); }
 
-	// a save with the levels before n done, then the map, nest n and Play
+	// a save with the levels before n done, then the map, nest n and Play: its dialog or popup still up
 	static HostSession AtLevel(int n, bool tutorial)
 	{
-		HostSession h = Play.Start();
-		UnityEngine.Random.InitState(7);
-		for (int i = 0; i < n - 1; i++) s_Player.levels[i] = 1;
-		s_Player.fv = true;
-		s_Player.rateAppWasMade = true;
-		s_Player.tutorial = tutorial;
-		s_Player.Save();
-		Run(h, "button Play", "wait 5", "nest " + n, "button Play", "wait 6");
+		HostSession h = Enter(n, 7, seedFirst: true, tutorial: tutorial, full: true, wait: 6, panels: true);
 		Assert.Contains("level " + n + " (", h.Show());
 		return h;
 	}
@@ -183,7 +162,7 @@ public class GuideTests
 		Assert.True(Blinks(h, 7, 5));
 		Run(h, "cell 7 5", "cell 4 4", "wait 3");
 		Assert.Equal("Match 6", Stage(h));
-		Assert.Equal('.', HostSession.Cell(h.Level, 4, 5));
+		Assert.Equal('.', C(h, 4, 5));
 		Do(h, "cell 1 8");
 		Assert.Equal("Match 7", Stage(h));
 		Do(h, "cell 1 8");
@@ -199,7 +178,7 @@ public class GuideTests
 		Run(h, "cell 16 5", "cell 16 5", "wait 1");
 		Assert.Equal("MatchCat2 0", Stage(h));
 		Assert.Contains("\"Cats! They keep the birds away. Tap to continue.\"", h.Show());
-		Assert.Equal('c', HostSession.Cell(h.Level, 15, 3));
+		Assert.Equal('c', C(h, 15, 3));
 		Assert.True(Blinks(h, 15, 3) && Blinks(h, 4, 2) && Blinks(h, 1, 7));
 		Do(h, "cell 16 5");
 		Assert.Equal("MatchCat2 1", Stage(h));

@@ -1,47 +1,12 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Main menu, map and level select (issue 6); messages, billing, offerwall, rate-the-app and analytics (issue 16).
 [Collection("engine")]
 public class MenuTests
 {
-	static string Do(HostSession h, string line)
-	{
-		string r = h.Command(line);
-		Assert.Null(h.LastError);
-		Assert.DoesNotContain("no button", r);
-		return r;
-	}
-
-	// from the main menu through the intro's skip to the map scene
-	static void ToMap(HostSession h)
-	{
-		Do(h, "button " + s_Text.MM_Start_button.text);
-		Do(h, "button " + s_Text.video_skip.text);
-		Do(h, "wait 1");
-		Assert.Equal("Map", h.Scene);
-	}
-
-	// a save with the first `played` levels done and the tutorial off, then the map
-	static HostSession MapWith(int played, bool rated)
-	{
-		HostSession h = Play.Start();
-		s_Player.tutorial = false;
-		s_Player.rateAppWasMade = rated;
-		for (int i = 0; i < played; i++) s_Player.levels[i] = 1;
-		s_Player.Save();
-		ToMap(h);
-		return h;
-	}
-
-	// taps through the level's story dialog and task popup
-	static void SkipIntroPanels(HostSession h)
-	{
-		for (int i = 0; i < 10 && (s_Common.isDialogNow != 0 || s_Common.isPopupNow != 0); i++) Do(h, "tap 0 -3");
-		Assert.Equal(0, s_Common.isDialogNow + s_Common.isPopupNow);
-	}
-
 	[Fact]
 	public void MainMenuButtonsAndFreshMap()
 	{
@@ -64,7 +29,7 @@ public class MenuTests
 		Assert.False(s_Player.fv);
 		Assert.Equal(0, s_Common.isMessageNow);
 
-		ToMap(h);
+		ToMap(h, skip: true);
 		string s = h.Show();
 		Assert.Contains("nests (sprite 0 new, 1 done, 2 done with side task): " + new string('0', 56) + ", player at nest 1", s);
 		Assert.Contains("score \"0\"", s);
@@ -84,7 +49,7 @@ public class MenuTests
 	[Fact]
 	public void NestsOpenPanelsAndOtherLocationLoadsItsScene()
 	{
-		HostSession h = MapWith(2, true);
+		HostSession h = Map(3, skip: true);
 		Assert.Contains("): 11" + new string('0', 54) + ", player at nest 3", h.Show());
 		Do(h, "nest 5");
 		Assert.Equal(0, s_Common.isLevelPanelNow + s_Common.isMessageNow);
@@ -105,14 +70,14 @@ public class MenuTests
 	[Fact]
 	public void PlayedLevelLogsEventsThenNextLevelLoadsInPlace()
 	{
-		HostSession h = MapWith(0, true);
+		HostSession h = Map(1, skip: true);
 		UnityEngine.Random.InitState(1);
 		Analytics.Flurry.Asked.Clear();
 		AppodealAds.Unity.Api.Appodeal.Asked.Clear();
 		Do(h, "nest 1");
 		Do(h, "button " + s_Text.Map_Start_button.text);
 		Do(h, "wait 2");
-		SkipIntroPanels(h);
+		TapAway(h);
 		// the in-game menu asks for an interstitial
 		Do(h, "button Menu");
 		Assert.Contains("show(3)", AppodealAds.Unity.Api.Appodeal.Asked);
@@ -139,7 +104,7 @@ public class MenuTests
 	[Fact]
 	public void LockedNestNagBuyIsUnpaidUntilATestPays()
 	{
-		HostSession h = MapWith(6, true);
+		HostSession h = Map(7, skip: true);
 		OnePF.OpenIAB.Asked.Clear();
 		Do(h, "nest 7");
 		Assert.Contains("message NagScreen", h.Show());
@@ -171,7 +136,7 @@ public class MenuTests
 	[Fact]
 	public void OfferwallCreditOpensThePack()
 	{
-		HostSession h = MapWith(6, true);
+		HostSession h = Map(7, skip: true);
 		Supersonic.Asked.Clear();
 		Do(h, "nest 7");
 		Do(h, "button " + s_Text.msg_button_earn.text);
@@ -196,7 +161,7 @@ public class MenuTests
 	[Fact]
 	public void RateMessageAtSixOpenedLevelsThenNeverAgain()
 	{
-		HostSession h = MapWith(6, false);
+		HostSession h = Map(7, rated: false, skip: true);
 		Assert.Contains("message RateApp", h.Show());
 		Application.OpenedUrls.Clear();
 		Do(h, "button " + s_Text.msg_button_rate.text);
@@ -207,7 +172,7 @@ public class MenuTests
 		for (int i = 0; i < 16; i++) s_Player.levels[i] = 1;
 		s_Player.Save();
 		h = new HostSession();
-		ToMap(h);
+		ToMap(h, skip: true);
 		Assert.DoesNotContain("message", h.Show());
 	}
 

@@ -1,44 +1,17 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The in-game menu, options, help and credits (issue 13); the award notice and the awards screen (issue 14).
 [Collection("engine")]
 public class MenusTests
 {
-	static string Do(HostSession h, string line)
-	{
-		string r = h.Command(line);
-		Assert.Null(h.LastError);
-		Assert.DoesNotContain("no button", r);
-		return r;
-	}
-
-	// a save with the levels before `level` done, then the map
-	static HostSession Map(int level, bool tutorial, int score = 0)
-	{
-		HostSession h = Play.Start();
-		Random.InitState(1);
-		for (int i = 0; i < level - 1; i++) s_Player.levels[i] = 1;
-		s_Player.tutorial = tutorial;
-		s_Player.score = score;
-		s_Player.Save();
-		Do(h, "button " + s_Text.MM_Start_button.text);
-		Do(h, "wait 5");
-		Assert.Equal("Map", h.Scene);
-		return h;
-	}
-
 	// the level on the board, its dialog and task popup tapped away
 	static HostSession Level(int level, bool tutorial, int score = 0)
 	{
-		HostSession h = Map(level, tutorial, score);
-		Do(h, "nest " + level);
-		Do(h, "button " + s_Text.Map_Start_button.text);
-		Do(h, "wait 3");
-		for (int i = 0; i < 10 && s_Common.isDialogNow + s_Common.isPopupNow != 0; i++) Do(h, "tap 0 -3");
+		HostSession h = Enter(level, 1, seedFirst: true, tutorial: tutorial, score: score);
 		Do(h, "wait 1");
-		Assert.Equal(level, s_Player.level);
 		return h;
 	}
 
@@ -78,7 +51,7 @@ public class MenusTests
 		s_Level l = h.Level;
 		// a bird with an empty cell beside it: one move
 		var m = (from x in Enumerable.Range(2, 14) from y in Enumerable.Range(1, 8)
-				 where char.IsDigit(HostSession.Cell(l, x, y)) && HostSession.Cell(l, x - 1, y) == '.' select new { x, y }).First();
+				 where char.IsDigit(C(h, x, y)) && C(h, x - 1, y) == '.' select new { x, y }).First();
 		Do(h, "cell " + m.x + " " + m.y);
 		Do(h, "cell " + (m.x - 1) + " " + m.y);
 		Do(h, "wait 1");
@@ -254,7 +227,7 @@ public class MenusTests
 	[Fact]
 	public void AwardsScreenPagesTurnAndStopAtTheEnds()
 	{
-		HostSession h = Map(2, false);
+		HostSession h = Map(2, seed: 1);
 		Do(h, "button awards");
 		Assert.Contains("[left] (-3.5,-3.8) disabled", h.Show());
 		for (int i = 0; i < 4; i++) Do(h, "button right");

@@ -3,42 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Playing a level (issue 7): select, move along a path, match, the turn cycle, the loss; FindPath and MatchObjects rules.
 [Collection("engine")]
 public class PlayTests
 {
-	// a fresh session, the map entered with the level open (no tutorials), the level started, its start panels tapped away
-	static HostSession Enter(int level)
-	{
-		HostSession h = Play.Start();
-		s_Player.tutorial = false;
-		s_Player.rateAppWasMade = true;
-		s_Player.fv = true;
-		s_Player.levels[level - 1] = 1;
-		s_Player.Save();
-		h.Command("button " + s_Text.MM_Start_button.text);
-		h.Command("wait 5");
-		h.Command("nest " + level);
-		UnityEngine.Random.InitState(level);
-		h.Command("button " + s_Text.Map_Start_button.text);
-		h.Command("wait 3");
-		while (s_Common.isDialogNow != 0 || s_Common.isPopupNow != 0) h.Command("tap 0 0");
-		Assert.Equal(level, s_Player.level);
-		Assert.Equal(-1, h.Level.Checked_x);
-		return h;
-	}
+	// the level entered from the map (no tutorials), its start panels tapped away
+	static HostSession Enter(int level) { return Play.Enter(level, level, full: true); }
 
-	static s_Object O(s_Level l, int x, int y) { return l.Objects[x, y].GetComponent<s_Object>(); }
 	// no full-size piece there (an egg may have been laid since)
 	static bool Free(s_Level l, int x, int y) { return !l.Objects[x, y].activeSelf || O(l, x, y).small; }
-
-	// a piece put on a cell as the level loader does (pObjects_IdleAnimations index)
-	static void Put(s_Level l, int x, int y, int index)
-	{
-		O(l, x, y).AssignObject(l.sPrefabs.pObjects_IdleAnimations[index]);
-		l.Objects[x, y].SetActive(true);
-	}
 
 	// the start's random eggs off the board, so no hatching in the next turn depends on where they fell
 	static void NoEggs(s_Level l)
@@ -51,29 +26,6 @@ public class PlayTests
 		List<s_Object> r = new List<s_Object>();
 		for (int x = 1; x < 17; x++) for (int y = 1; y < 9; y++) if (l.Objects[x, y].activeSelf && O(l, x, y).small) r.Add(O(l, x, y));
 		return r;
-	}
-
-	// taps cell x,y and records the cells the walking piece passes, frame by frame, until it arrives
-	static List<string> Walk(HostSession h, int x, int y)
-	{
-		s_Level l = h.Level;
-		Vector3 p = Camera.main.WorldToScreenPoint(l.Map[x, y].transform.position);
-		Input.SetMouse(p, true, false);
-		Engine.Step(HostSession.Dt);
-		Input.SetMouse(p, false, true);
-		List<string> cells = new List<string>();
-		for (int f = 0; f < 90; f++)
-		{
-			Engine.Step(HostSession.Dt);
-			foreach (GameObject m in l.MovedObjects.Where(m => m.activeSelf))
-			{
-				Vector3 w = m.transform.position;
-				TPoint c = l.GetLevelClick(w);
-				string s = c.X + "," + c.Y;
-				if (cells.Count == 0 || cells[cells.Count - 1] != s) cells.Add(s);
-			}
-		}
-		return cells;
 	}
 
 	[Fact]
@@ -159,7 +111,7 @@ public class PlayTests
 		Assert.Equal(l.birdsGenerationCount, eggs.Count);
 		// <Birds Kinds="1-1-1-1-0-0">: colours 1 to 4 only
 		Assert.All(eggs, e => Assert.InRange(e.kind, 1, 4));
-		Assert.Equal('2', HostSession.Cell(l, 10, 7));
+		Assert.Equal('2', C(h, 10, 7));
 		Assert.Null(h.LastError);
 	}
 
@@ -188,7 +140,7 @@ public class PlayTests
 		HostSession h = Enter(15);
 		s_Level l = h.Level;
 		NoEggs(l);
-		Assert.Equal("^^^^1141", string.Concat(new[] { 4, 5, 6, 7 }.Select(y => HostSession.Cell(l, 15, y))) + HostSession.Cell(l, 16, 5) + HostSession.Cell(l, 16, 8) + HostSession.Cell(l, 14, 8) + HostSession.Cell(l, 14, 5));
+		Assert.Equal("^^^^1141", string.Concat(new[] { 4, 5, 6, 7 }.Select(y => C(h, 15, y))) + C(h, 16, 5) + C(h, 16, 8) + C(h, 14, 8) + C(h, 14, 5));
 		// the '^' column is entered only from (15,8) below, which the birds at (14,8) and (16,8) wall off from (16,5)
 		h.Command("cell 16 5");
 		h.Command("cell 15 4");
@@ -207,7 +159,7 @@ public class PlayTests
 		s_Level l = h.Level;
 		NoEggs(l);
 		// column 8 parts the board: open gate (8,2), ground (8,4), closed gate (8,6); (7,2) is walled in on the left
-		Assert.Equal("g.G", "" + HostSession.Cell(l, 8, 2) + HostSession.Cell(l, 8, 4) + HostSession.Cell(l, 8, 6));
+		Assert.Equal("g.G", "" + C(h, 8, 2) + C(h, 8, 4) + C(h, 8, 6));
 		Put(l, 8, 4, 0);
 		Assert.Equal("7,4 8,4 9,4", Path(l, 7, 4, 9, 4));
 		Put(l, 8, 4, 1);

@@ -43,7 +43,7 @@ namespace TMPro
 					while (len > perLine) { lines++; len -= perLine; }
 				}
 			}
-			box = new Bounds(transform.position, new Vector3(textContainer.width, (text ?? "").Length == 0 ? 0 : lines * line, 0));
+			box = new Bounds(new Vector3(textContainer.width, (text ?? "").Length == 0 ? 0 : lines * line, 0));
 		}
 	}
 }

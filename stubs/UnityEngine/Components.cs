@@ -35,7 +35,7 @@ namespace UnityEngine
 	class ClipPlayer
 	{
 		readonly Component owner;
-		internal Func<string, AnimationClip> find;
+		readonly Func<string, AnimationClip> find;
 		internal AnimationClip clip;
 		float t;
 		int ev, gen;
@@ -98,7 +98,7 @@ namespace UnityEngine
 
 		public Animation() { player = new ClipPlayer(this, n => { int i = names.IndexOf(n); return i < 0 ? null : clips[i]; }); }
 		public void AddClip(AnimationClip clip, string newName) { names.Add(newName); clips.Add(clip); }
-		public bool Play(string animation) { AnimationClip c = player.find(animation); player.Play(c); return c != null; }
+		public void Play(string animation) { player.Play(animation); }
 	}
 
 	public class AudioSource : Behaviour
@@ -107,23 +107,19 @@ namespace UnityEngine
 		public float volume = 1, pitch = 1;
 		public bool loop;
 		[NonSerialized] bool playing, paused;
-		[NonSerialized] float t, shot;
+		[NonSerialized] float t;
 
-		public bool isPlaying { get { return !paused && (playing || shot > 0); } }
+		public bool isPlaying { get { return !paused && playing; } }
 		public float time { get { return t; } set { t = value; } }
 		public void Play() { playing = clip != null; paused = false; t = 0; }
-		public void Stop() { playing = paused = false; t = 0; shot = 0; }
+		public void Stop() { playing = paused = false; t = 0; }
 		public void Pause() { paused = true; }
 		public void UnPause() { paused = false; }
-		public void PlayOneShot(AudioClip c) { if (c != null) shot = Math.Max(shot, c.length); }
 
 		internal void Advance(float dt)
 		{
-			if (paused) return;
-			dt *= Math.Abs(pitch);
-			shot = Math.Max(0, shot - dt);
-			if (!playing) return;
-			t += dt;
+			if (paused || !playing) return;
+			t += dt * Math.Abs(pitch);
 			if (t < clip.length) return;
 			if (loop && clip.length > 0) t %= clip.length; else { playing = false; t = 0; }
 		}
@@ -141,7 +137,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
-		public Material() { }
 	}
 
 	public class Renderer : Component

@@ -34,7 +34,7 @@ namespace UnityEngine
 					if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) Invoke(m, null);
 		}
 
-		public static void LoadScene(string name)
+		static void LoadScene(string name)
 		{
 			unloading = true;
 			try { foreach (GameObject g in live.ToArray()) if (!g.destroyed && g.transform.parent == null && !g.kept) Kill(g); }
@@ -61,7 +61,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in live) { g.destroyed = true; foreach (Component c in g.comps) c.destroyed = true; }
+			// OnDisable runs as at a scene load, so handlers the scripts added to static events go
+			foreach (GameObject g in Roots) Kill(g);
 			live.Clear(); destroyQueue.Clear(); routines.Clear();
 			pendingLoad = null; pending = null; SceneName = null;
 			Time.timeScale = 1; Time.deltaTime = Time.unscaledDeltaTime = 0;
@@ -216,7 +217,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static List<string> OpenedUrls = new List<string>();
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 		public static void LoadLevel(string name) { Engine.Load(name); }
 		public static void OpenURL(string url) { OpenedUrls.Add(url); }
 	}
@@ -262,13 +263,11 @@ namespace UnityEngine
 		static void Set(string key, object v) { Data()[key] = v; Save(); }
 
 		public static int GetInt(string key, int def = 0) { return Get(key, def); }
-		public static float GetFloat(string key, float def = 0) { return Get(key, def); }
+		public static float GetFloat(string key, float def) { return Get(key, def); }
 		public static string GetString(string key, string def = "") { return Get(key, def); }
 		public static void SetInt(string key, int v) { Set(key, v); }
 		public static void SetFloat(string key, float v) { Set(key, v); }
 		public static void SetString(string key, string v) { Set(key, v ?? ""); }
-		public static bool HasKey(string key) { return Data().ContainsKey(key); }
-		public static void DeleteAll() { Data().Clear(); Save(); }
 
 		public static void Save()
 		{

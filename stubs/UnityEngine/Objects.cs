@@ -109,8 +109,6 @@ namespace UnityEngine
 		internal override bool IsEnabled { get { return on; } }
 	}
 
-	public class Coroutine { }
-
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool started;
@@ -118,15 +116,14 @@ namespace UnityEngine
 		internal override void Enabled() { Engine.Call(this, "OnEnable"); }
 		internal override void Disabled() { Engine.Call(this, "OnDisable"); }
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine)
 		{
 			Engine.Routine r = new Engine.Routine { owner = this, it = routine, frame = Engine.frame };
 			if (r.Next()) Engine.routines.Add(r);
-			return new Coroutine();
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform up;
 		[NonSerialized] internal List<Transform> kids = new List<Transform>();
@@ -226,13 +223,13 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Unity serializes public and [SerializeField] fields; the stand-in's own types keep all non-[NonSerialized] state
+		// Unity serializes public fields; the stand-in's own types keep all non-[NonSerialized] state
 		static void Fields(object src, object dst, Dictionary<object, object> map)
 		{
 			for (Type t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || t.Assembly == stubs || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || t.Assembly == stubs)) continue;
 					bool ok;
 					object v = Value(f.GetValue(src), f.FieldType, map, out ok);
 					if (ok) f.SetValue(dst, v);

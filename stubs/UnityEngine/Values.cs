@@ -27,14 +27,14 @@ namespace UnityEngine
 
 	public struct Vector4
 	{
-		public float x, y, z, w;
+		float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 	}
 
 	public struct Quaternion
 	{
-		public float x, y, z, w;
+		float x, y, z, w;
 		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
@@ -98,8 +98,8 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, size;
-		internal Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		public Vector3 size;
+		internal Bounds(Vector3 size) { this.size = size; }
 	}
 
 	public static class Mathf
@@ -126,6 +126,5 @@ namespace UnityEngine
 	public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
