@@ -142,6 +142,8 @@ public class s_Button : MonoBehaviour {
 			// Its hide events are empty, so it goes at once
 			rm.gameObject.SetActive(false);
 			s_Common.isResultMessageNow = 0;
+			// Between two levels: an interstitial for an unpaid player from level 4 on
+			s_Advertise.ShowAppodealBanner(false);
 			if (kind != TButtonKind.Continue) Replay(rm.gameObj.GetComponent<s_Game>());
 			else if (s_Player.level == s_Player.levels.Length && s_Player.levels[s_Player.level - 1] > 0 && !s_Player.gameWasFinished) {
 				// The last level is won for the first time: the outro, then the main menu

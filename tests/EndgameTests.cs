@@ -87,26 +87,30 @@ public class EndgameTests
 		Assert.Null(h.LastError);
 	}
 
+	// an unpaid player at level 6 (two nestlings); the interstitial between levels comes from level 4 on
 	[Fact]
 	public void FullBoardLosesAndReplayStartsAgain()
 	{
-		HostSession h = Enter(1);
+		HostSession h = Play.Enter(6, 1);
 		s_Level l = h.Level;
 		// no two touching birds share a colour; (8,4) is left free
 		for (int x = 1; x < 17; x++) for (int y = 1; y < 9; y++) Put(l, x, y, (char)('1' + (x + 3 * y) % 6));
 		Put(l, 8, 4, '.');
 		Move(h, 7, 4, 8, 4);
 		Assert.Equal(2, s_Common.isResultMessageNow);
+		Assert.Contains("task1Value \"0/2\"", h.Show());
 		Assert.Contains("task2Value \"" + s_Text.result_gameover.text + "\"", h.Show());
 		Assert.Equal(0, s_Player.score);
-		Assert.Equal(0, s_Player.levels[0]);
-		Assert.StartsWith("00", PlayerPrefs.GetString("lev"));
+		Assert.Equal(0, s_Player.levels[5]);
+		Assert.StartsWith("111110", PlayerPrefs.GetString("lev"));
+		AppodealAds.Unity.Api.Appodeal.Asked.Clear();
 		h.Command("button " + s_Text.result_button_replay.text);
+		Assert.Equal(new[] { "show(3)" }, AppodealAds.Unity.Api.Appodeal.Asked);
 		Assert.Equal(0, s_Common.isResultMessageNow);
 		Assert.Equal(0, s_Player.moves);
-		Assert.Equal(3, O(l, 14, 3).objType);
-		Assert.Equal(2, O(l, 12, 6).objType);
-		Assert.Equal(1, s_Player.nestlings_left);
+		Assert.Equal(2, O(l, 14, 3).objType);
+		Assert.Equal(3, O(l, 15, 1).objType);
+		Assert.Equal(2, s_Player.nestlings_left);
 		Assert.Null(h.LastError);
 	}
 

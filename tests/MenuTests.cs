@@ -91,6 +91,8 @@ public class MenuTests
 		Assert.Equal(new[] { "LogEvent(Level_<01>_Start)", "LogEvent(Level_<01>_Complete)" }, Analytics.Flurry.Asked);
 		Do(h, "button " + s_Text.result_button_continue.text);
 		Assert.Contains("Map", h.Show());
+		// below level 4 leaving the result asks for no interstitial: only the menu's one
+		Assert.Equal(new[] { "show(3)" }, AppodealAds.Unity.Api.Appodeal.Asked);
 		Assert.True(s_Player.levels[0] > 0);
 
 		Do(h, "nest 2");
@@ -105,7 +107,6 @@ public class MenuTests
 	public void LockedNestNagBuyIsUnpaidUntilATestPays()
 	{
 		HostSession h = Map(7, skip: true);
-		OnePF.OpenIAB.Asked.Clear();
 		Do(h, "nest 7");
 		Assert.Contains("message NagScreen", h.Show());
 		Assert.Equal(0, s_Common.isLevelPanelNow);
@@ -113,10 +114,9 @@ public class MenuTests
 		string s = h.Show();
 		Assert.Contains("message Unlock", s);
 		Assert.DoesNotContain("message NagScreen", s);
-		Assert.Contains(s_InApp.GetPrice(), s);
-		Do(h, "button " + s_Text.msg_button_buy.text);
-		Assert.Equal(new[] { "purchaseProduct(full_game_unlock,)" }, OnePF.OpenIAB.Asked);
-		Assert.False(s_Player.fv);
+		// the purchase itself (unpaid) is the main menu test's
+		Do(h, "button " + s_Text.msg_button_cancel.text);
+		Assert.Equal(0, s_Common.isMessageNow);
 		Do(h, "nest 7");
 		Assert.Contains("message NagScreen", h.Show());
 		Do(h, "button " + s_Text.msg_button_cancel.text);
