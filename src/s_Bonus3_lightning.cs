@@ -47,7 +47,7 @@ public class s_Bonus3_lightning : MonoBehaviour
 		float dy = b.y - a.y;
 		transform.localPosition = Vector2.Lerp(a, b, 0.5f);
 		transform.localRotation = Quaternion.Euler(0, 0, Mathf.Atan2(dy, dx) * Mathf.Rad2Deg);
-		transform.localScale = new Vector3((float)System.Math.Sqrt(dx * dx + dy * dy), 1, 1);
+		transform.localScale = new Vector3(Mathf.Sqrt(dx * dx + dy * dy), 1, 1);
 		timeCounter = 0;
 	}
 

@@ -36,7 +36,7 @@ public class s_Bonus4_drop : MonoBehaviour
 		if (!flying) return;
 		timeCounter += Time.deltaTime / flyTime;
 		float t = (timeCounter < 1.0f) ? timeCounter : 1.0f;
-		transform.localPosition = (Vector3)Vector2.Lerp(vA, vB, t) + new Vector3(0, Mathf.Sin(t * 3.14159f) * height, 0);
+		transform.localPosition = (Vector3)Vector2.Lerp(vA, vB, t) + new Vector3(0, Mathf.Sin(t * Mathf.PI) * height, 0);
 		if (timeCounter >= 1.0f)
 			Finish();
 	}

@@ -21,13 +21,11 @@ public class s_InApp : MonoBehaviour
 	void OnEnable()
 	{
 		OpenIABEventManager.purchaseSucceededEvent += PurchaseSucceeded;
-		OpenIABEventManager.purchaseFailedEvent += PurchaseFailed;
 	}
 
 	void OnDisable()
 	{
 		OpenIABEventManager.purchaseSucceededEvent -= PurchaseSucceeded;
-		OpenIABEventManager.purchaseFailedEvent -= PurchaseFailed;
 	}
 
 	private static void PurchaseSucceeded(OnePF.Purchase purchase)
@@ -36,14 +34,7 @@ public class s_InApp : MonoBehaviour
 		{
 			s_Player.fv = true;
 			s_Player.Save();
-			s_Flurry.LogEvent("FullGame_Purchased");
 		}
-	}
-
-	// Unpaid: the game stays as it is
-	private static void PurchaseFailed(int errorCode, string error)
-	{
-		s_Flurry.LogEvent("FullGame_PurchaseFailed_" + errorCode);
 	}
 
 	public static string GetPrice()

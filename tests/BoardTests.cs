@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Board pieces (issues 8 and 11): cats dropped, walking, jumping and matched; walls, crows, bound birds, gates, arrows.
+// Board pieces (issues 8 and 11): cats dropped, walking, jumping and matched; walls, crows, bound birds, gates.
 [Collection("engine")]
 public class BoardTests
 {
@@ -205,21 +205,6 @@ public class BoardTests
 		// the straight way from (2,3) to (2,1) is through it; the bird goes round by the key at (3,2)
 		h.Command("cell 2 3");
 		Assert.Equal(new[] { "2,3", "3,3", "3,2", "3,1", "2,1" }, Walk(h, 2, 1));
-		Assert.Null(h.LastError);
-	}
-
-	[Fact]
-	public void PathGoesRoundArrowsToTheirOpenEnd()
-	{
-		HostSession h = Enter(10);
-		s_Level l = h.Level;
-		// row 3 is '>' from x 5 to 12: entered only by a step to the right; (8,3) is not entered from above
-		Assert.Equal(">>>>>>>>", string.Concat(Enumerable.Range(5, 8).Select(x => C(h, x, 3))));
-		foreach (int[] c in new[] { new[] { 4, 2 }, new[] { 4, 3 }, new[] { 8, 4 } }) l.Objects[c[0], c[1]].SetActive(false);
-		Put(l, 8, 2, 6);
-		h.Command("cell 8 2");
-		Assert.Equal(new[] { "8,2", "7,2", "6,2", "5,2", "4,2", "4,3", "5,3", "6,3", "7,3", "8,3", "8,4" }, Walk(h, 8, 4));
-		Assert.Equal('6', C(h, 8, 4));
 		Assert.Null(h.LastError);
 	}
 }

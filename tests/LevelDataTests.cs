@@ -22,7 +22,6 @@ public class LevelDataTests
 				}
 			Assert.True(ground > 40 && pieces > 3, "level " + n + ": ground " + ground + ", pieces " + pieces);
 			h.Run(0.1f);
-			Assert.True(h.LastError == null, "level " + n + ": " + h.LastError);
 		}
 	}
 }

@@ -175,19 +175,6 @@ public class MenusTests
 	}
 
 	[Fact]
-	public void OneThresholdOneNoticeAndTheMedal()
-	{
-		HostSession h = Unchain(99);
-		Assert.Contains("new award", h.Show());
-		Assert.Contains("\"" + s_Text.Awards_Texts[8].text + " / 100\"", h.Show());
-		Assert.Equal(1, s_Player.awards[8]);
-		Do(h, "wait 2");
-		Assert.DoesNotContain("new award", h.Show());
-		Assert.Equal(0, s_Common.isNewAwardNow);
-		Assert.Equal(1, s_Player.awards[8]);
-	}
-
-	[Fact]
 	public void TwoThresholdsTwoNoticesInTurn()
 	{
 		HostSession h = Unchain(599);

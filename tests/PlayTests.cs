@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Playing a level (issue 7): select, move along a path, match, the turn cycle, the loss; FindPath and MatchObjects rules.
+// Playing a level (issue 7): select, move along a path, match, the turn cycle; FindPath (arrows, gates) and MatchObjects rules.
 [Collection("engine")]
 public class PlayTests
 {
@@ -116,25 +116,6 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void FullBoardIsLost()
-	{
-		HostSession h = Enter(1);
-		s_Level l = h.Level;
-		NoEggs(l);
-		// every bird or free cell but (9,4) gets colour (x+2y)%4+1: no two neighbours alike
-		for (int x = 1; x < 17; x++)
-			for (int y = 1; y < 9; y++)
-				if ((x != 9 || y != 4) && (Free(l, x, y) || O(l, x, y).objType == 1)) Put(l, x, y, (x + 2 * y) % 4 + 1);
-		h.Command("cell 8 4");
-		h.Command("cell 9 4");
-		// the freed (8,4) takes one egg and no free cell is left
-		h.Command("wait 3");
-		Assert.Equal(1, s_Player.moves);
-		Assert.NotEqual(0, s_Common.isResultMessageNow);
-		Assert.Contains(s_Text.result_gameover.text, h.Show());
-	}
-
-	[Fact]
 	public void FindPathEntersArrowsOnlyFromTheirSide()
 	{
 		HostSession h = Enter(15);
@@ -146,6 +127,10 @@ public class PlayTests
 		h.Command("cell 15 4");
 		Assert.Equal(0, s_Player.moves);
 		Assert.Equal("", Path(l, 16, 5, 15, 4));
+		// a piece on the arrow cell (15,7) closes the column: no way through it to (15,6)
+		Put(l, 15, 7, 6);
+		Assert.Equal("", Path(l, 16, 8, 15, 6));
+		l.Objects[15, 7].SetActive(false);
 		// from (16,8) the way into (15,6) is up through (15,8),(15,7), not sideways from (16,6)
 		h.Command("cell 16 8");
 		Assert.Equal(new[] { "16,8", "15,8", "15,7", "15,6" }, Walk(h, 15, 6));

@@ -18,7 +18,6 @@ namespace OnePF
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
 			Asked.Add("purchaseProduct(" + sku + "," + developerPayload + ")");
-			OpenIABEventManager.RaisePurchaseFailed(3, "Billing unavailable");	// 3: the billing response code for no store
 		}
 	}
 }
@@ -26,12 +25,6 @@ namespace OnePF
 public class OpenIABEventManager : MonoBehaviour
 {
 	public static event Action<OnePF.Purchase> purchaseSucceededEvent;
-	public static event Action<int, string> purchaseFailedEvent;
-
-	internal static void RaisePurchaseFailed(int errorCode, string error)
-	{
-		if (purchaseFailedEvent != null) purchaseFailedEvent(errorCode, error);
-	}
 
 	// Test-only: reports a paid purchase of sku, as a store would
 	public static void TestRaisePurchaseSucceeded(string sku)

@@ -104,10 +104,12 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float PI = (float)Math.PI;
 		public const float Rad2Deg = 57.29578f;
 		internal const float Deg2Rad = 0.01745329f;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		internal static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
