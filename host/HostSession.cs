@@ -207,7 +207,7 @@ public class HostSession
 		{
 			int marker = Array.FindIndex(map.nests, n => Math.Abs(map.player.transform.position.x - n.transform.position.x) + Math.Abs(map.player.transform.position.y - n.transform.position.y) < 0.3f);
 			o.AppendLine("nests (sprite 0 new, 1 done, 2 done with side task): " + string.Concat(map.nests.Select(n => Array.IndexOf(map.pNests, n.GetComponent<SpriteRenderer>().sprite)))
-				+ (map.player.activeSelf ? ", player at nest " + (marker + 1) : ""));
+				+ (map.player.activeSelf ? ", player at nest " + (marker + 1) : "") + ", path to nest " + (Enumerable.Range(0, map.way.transform.childCount).Count(i => map.way.transform.GetChild(i).gameObject.activeSelf) + 1));
 		}
 		s_Level l = Level;
 		if (l != null && l.Map != null && l.Map[1, 1] != null) Board(o, l);

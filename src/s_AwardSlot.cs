@@ -95,7 +95,8 @@ public class s_AwardSlot : MonoBehaviour
 		// прогресс будет равен отношению текущего значения награды к последней стадии
 		// отношения === дробь и является числом от 0 до 1, где 1 это 100%, 
 		float progress=((float)awardValue)/((float)s_Awards.values[awardIndex-1,2]);
-		// The fraction is not clamped, so values above the top threshold push the fill past 1.
+		// Values above the top threshold fill the bar, no further.
+		if(progress>1) progress=1;
 		Progress=progress;
 		GenerateAwardsPos();
 		UpdateMedalValueAndSprite();

@@ -1389,9 +1389,9 @@ public bool isShakingNow = false;
         }
         // Percentage of active cells not taken by a full-size object or the boss. Example: 40
         // active cells with 10 taken gives 100 - 1000/40 = 75. Integer division rounds the taken
-        // share down, so the result rounds up. A board with nothing on it returns 0, the same as a
-        // full board, not 100.
-        if(cnt_movable != 0) return 100 - (100*cnt_movable/ret);
+        // share down, so the result rounds up. A board with nothing on it returns 100; one with no
+        // active cells returns 0.
+        if(ret != 0) return 100 - (100*cnt_movable/ret);
         else return 0;
     }
 

@@ -79,9 +79,8 @@ public class s_Map : MonoBehaviour
         Vector3 temp_panel = t_panel.position;
         Camera cam = Camera.main;
         Vector3 corner_screen = cam.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
-        // Keeps the panel 2.4 world units from the camera's left edge. The z coordinate is set
-        // from the old y value.
-        t_panel.position = new Vector3(corner_screen.x + 2.4f, temp_panel.y, temp_panel.y);
+        // Keeps the panel 2.4 world units from the camera's left edge.
+        t_panel.position = new Vector3(corner_screen.x + 2.4f, temp_panel.y, temp_panel.z);
     }
 
 
@@ -192,7 +191,7 @@ public class s_Map : MonoBehaviour
 	}
 
     /// <summary>
-    /// Activates all path segments on the map scene
+    /// Activates the first iMax path segments on the map scene and hides the rest
     /// </summary>
 	void UpdatePath(int iMax)
     {
@@ -200,7 +199,7 @@ public class s_Map : MonoBehaviour
 		int 		count = trn.childCount;
 
 		for (int i = 0; i < count; i++) {
-			trn.GetChild(i).gameObject.SetActive(true);	
+			trn.GetChild(i).gameObject.SetActive(i < iMax);	
 		}
 	}
 }

@@ -44,7 +44,7 @@ public class s_MatchCat : MonoBehaviour {
 		TimeCounter = 0;
 		speed = 0;
 		
-		startPos = tr.localPosition;
+		startPos = tr.position;
 
 		
 		// Picks one of four bubbles, starting fully transparent.

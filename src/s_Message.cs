@@ -96,8 +96,8 @@ public class s_Message : MonoBehaviour {
     }
 
     /// <summary>
-    /// Destroy is deferred to the end of the frame, so Find can return the same object again; the
-    /// 333-pass cap stops the loop from spinning forever.
+    /// Destroy is deferred to the end of the frame, so each message is deactivated first and Find
+    /// moves on to the next; the 333-pass cap stops the loop from spinning forever.
     /// </summary>
     static public void KillAllMessageObjects() {
         bool ok = false;
@@ -106,6 +106,7 @@ public class s_Message : MonoBehaviour {
         while (ok == false) {
             GameObject go = GameObject.Find("Message");
             if (go != null) {
+                go.SetActive(false);
                 Destroy(go);
             } else {
                 ok = true;

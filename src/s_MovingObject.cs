@@ -38,8 +38,8 @@ public class s_MovingObject : MonoBehaviour {
 		if (p_object.activeSelf && s_obj.objType == 3) {
 			if (objType == 2) { 
 				s_obj.OpenChest();
-				gameObject.SetActive(false);
 			}
+			gameObject.SetActive(false);
 
 		} else if (sLevel.BossInThisPlace(b.X, b.Y)) { 
 			gameObject.SetActive(false);			

@@ -70,6 +70,7 @@ public class s_ResultMessage : MonoBehaviour
         // main title
         s_Text.AssignText(title, s_Text.result_title);
         s_Text.AssignText(scoreTitle, s_Text.result_score);
+        scoreValue.GetComponent<TextMeshPro>().text = s_Player.levelScore.ToString();
         
         // task1
         if (sLevel.mission == TMission.mission_boss_1)
@@ -127,8 +128,6 @@ public class s_ResultMessage : MonoBehaviour
             }
             awardValueEgg.GetComponent<Renderer>().enabled = true;
                   
-            scoreValue.GetComponent<TextMeshPro>().text = s_Player.levelScore.ToString();
-            
         }
         else
         {
@@ -195,6 +194,7 @@ public class s_ResultMessage : MonoBehaviour
         float deltaPos = 0f;
 
         float startPosition_Y = 4.1f;
+        title.GetComponent<TextMeshPro>().ForceMeshUpdate();
         deltaPos = title.GetComponent<TextMeshPro>().bounds.size.y;        
         startPosition_Y -= deltaPos + margin;
         

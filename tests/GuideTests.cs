@@ -136,6 +136,20 @@ public class GuideTests
 	}
 
 	[Fact]
+	public void EmptiedBoardIsAllClean()
+	{
+		// level 8: clear 80% of the field; all but three birds taken off, then matched
+		HostSession h = AtLevel(8, false);
+		TapAway(h);
+		s_Level l = h.Level;
+		for (int x = 1; x < 17; x++) for (int y = 1; y < 9; y++) l.Objects[x, y].SetActive(false);
+		Put(l, 1, 1, 1); Put(l, 2, 1, 1); Put(l, 4, 1, 1);
+		Run(h, "cell 4 1", "cell 3 1", "wait 3");
+		Assert.Contains("task 2 (ClearField 80): 100%", h.Show());
+		Assert.Equal(2, s_Player.task2state);
+	}
+
+	[Fact]
 	public void Level1TutorialToItsEnd()
 	{
 		HostSession h = ToMap();

@@ -50,7 +50,7 @@ public class MenuTests
 	public void NestsOpenPanelsAndOtherLocationLoadsItsScene()
 	{
 		HostSession h = Map(3, skip: true);
-		Assert.Contains("): 11" + new string('0', 54) + ", player at nest 3", h.Show());
+		Assert.Contains("): 11" + new string('0', 54) + ", player at nest 3, path to nest 3", h.Show());
 		Do(h, "nest 5");
 		Assert.Equal(0, s_Common.isLevelPanelNow + s_Common.isMessageNow);
 		Do(h, "nest 2");
