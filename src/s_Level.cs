@@ -1231,8 +1231,8 @@ public bool isShakingNow = false;
     }
 
     public int GetWallIndex(int loc, int iX, int iY, bool iBounded){
-        // Locations without a case, such as 3 and 6, fall back to this sprite for both wall kinds.
-        int ret = 34; // если что-то идёт не так - по умолчанию используем эту спрайт-анимацию
+        // Locations without a case, such as 3 and 6, fall back to the house walls.
+        int ret = iBounded ? 35 : 34; // если что-то идёт не так - по умолчанию используем эту спрайт-анимацию
         switch (loc){
             case 1 :{ // jungle
                 if(!iBounded) {

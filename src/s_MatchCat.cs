@@ -86,6 +86,7 @@ public class s_MatchCat : MonoBehaviour {
 			birds[i].GetComponent<s_MatchCatBird>().MoveTo(tr.position+rndp);
 			
 			// Board objects are hidden while the copies fly to the cat.
+			if (iBirds[i].X == slevel.Checked_x && iBirds[i].Y == slevel.Checked_y) slevel.UnCheckObject();
 			go.SetActive(false);
 		}
 

@@ -102,7 +102,10 @@ public class BoardTests
 		// a second colour-3 bird next to the kind-2 cat: two are enough
 		h.Command("cell 12 5");
 		h.Command("cell 14 3");
+		// the bird beside the cat picked up while the other walks: the cat takes it, and the pick with it
+		h.Command("cell 15 2");
 		h.Command("wait 2");
+		Assert.Equal(-1, l.Checked_x);
 		Assert.Equal('k', C(h, 15, 3));
 		Assert.Equal("..", "" + C(h, 15, 2) + C(h, 14, 3));
 		Assert.Equal(1, s_Player.catsWereKilled);
@@ -110,6 +113,20 @@ public class BoardTests
 		Assert.Equal((int)TScore.wall_destroy, s_Player.levelScore);
 		Assert.Contains("task 2 (Cats 3): 1/3", h.Show());
 		Assert.Null(h.LastError);
+	}
+
+	[Fact]
+	public void BoundWallsSpawnUpToTheLevelsCap()
+	{
+		// level 25 (location 6): <Walls_2 Probability="30" MaxAtOneTime="1" MaxAtLevel="3"/>, here at every turn
+		HostSession h = Enter(25);
+		s_Level l = h.Level;
+		int walls = l.GetWallsCount(3);
+		l.walls_2_MaxAtOneTime = 1;
+		l.walls_2_Probability = 100;
+		for (int i = 0; i < 4; i++) l.GenerateNewObjects();
+		Assert.Equal(3, l.GetWallsCount(2));
+		Assert.Equal(walls + 3, l.GetWallsCount(3));
 	}
 
 	[Fact]
